@@ -79,37 +79,32 @@ namespace ExpTreeLib
         /// </summary>
         public ArrayList GetDirectories(bool doRefresh)
         {
-            ArrayList list = new ArrayList();
             if (this == MyComputer)
             {
+                ArrayList list = new ArrayList();
                 foreach (DriveInfo drive in DriveInfo.GetDrives())
                 {
                     list.Add(new CShItem(drive.Name, drive.Name, true, true, true));
                 }
                 return list;
             }
-            try
-            {
-                foreach (string path in Directory.GetDirectories(Path))
-                {
-                    list.Add(new CShItem(path));
-                }
-            }
-            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
-            {
-            }
-            return list;
+            return Read(Directory.GetDirectories);
+        }
+
+        public ArrayList GetFiles()
+        {
+            return Read(Directory.GetFiles);
         }
 
         /// <summary>
-        /// The files of this folder; a folder that cannot be read has none.
+        /// The entries that read finds in this folder; a folder that cannot be read has none.
         /// </summary>
-        public ArrayList GetFiles()
+        private ArrayList Read(Func<string, string[]> read)
         {
             ArrayList list = new ArrayList();
             try
             {
-                foreach (string path in Directory.GetFiles(Path))
+                foreach (string path in read(Path))
                 {
                     list.Add(new CShItem(path));
                 }
