@@ -93,13 +93,16 @@ namespace Fenrivex.Tests
         }
 
         [Fact]
-        public void AFileCreatedInTheListedFolderAppears()
+        public void AFileCreatedInTheListedFolderAppearsThroughAReloadOnTheListsThread()
         {
             FileList list = Open(folder);
+            Thread reloadThread = null;
+            list.ExpAfterTreeNodeSelected += (path, item) => reloadThread = Thread.CurrentThread;
 
             File.WriteAllText(Path.Combine(folder, "new.txt"), "");
 
-            Assert.True(SpinWait.SpinUntil(() => Names(list).Contains("new.txt"), 10000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return Names(list).Contains("new.txt"); }, 10000));
+            Assert.Same(Thread.CurrentThread, reloadThread);
         }
     }
 }

@@ -63,8 +63,8 @@ namespace Fenrivex.Core.Tools.VSExplorer
             base.OnCreateControl();
             SystemImageListManager.SetListViewImageList(this, false, false);
             SystemImageListManager.SetListViewImageList(this, true, false);
-            // Turned off so the icon thread and FileSystemWatcher callbacks, which run off the UI
-            // thread, can read and change Items directly.
+            // Turned off so the icon thread, which runs off the UI thread, can read and change
+            // Items directly.
             CheckForIllegalCrossThreadCalls = false;
             ItemDrag += new ItemDragEventHandler(FileList_ItemDrag);
 
@@ -339,6 +339,8 @@ namespace Fenrivex.Core.Tools.VSExplorer
                 // leaves the new watcher with events off.
                 watcher = new FileSystemWatcher();
                 watcher.Path = SelPath;
+                // Events are raised on the list's own thread, so reloads run one at a time.
+                watcher.SynchronizingObject = this;
                 watcher.Created += new FileSystemEventHandler(watcher_Created);
                 // Create, delete and change all reload the whole list through the same handler.
                 watcher.Deleted += new FileSystemEventHandler(watcher_Created);
