@@ -426,14 +426,16 @@ namespace Fenrivex.Core.Tools.VSExplorer
                     //リストビューアイコンをロードする
                     NextItem.ImageIndex = SystemImageListManager.GetIconIndex(ref CSI, /*Large icon*/ false, false);
                 }
-
-                // Signalled only after every item has its icon index; the next folder load is
-                // waiting on this.
-                Event1.Set();
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                // Signalled once the pass ends, failed or not; the next folder load is waiting on
+                // this.
+                Event1.Set();
             }
         }
         #endregion
