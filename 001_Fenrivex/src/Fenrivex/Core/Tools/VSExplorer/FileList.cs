@@ -241,7 +241,15 @@ namespace Fenrivex.Core.Tools.VSExplorer
                         FileAttributes fileATTR = (FileAttributes)0;
 
                         //属性の表示
-                        fileATTR = File.GetAttributes(NextItem.Path);
+                        try
+                        {
+                            fileATTR = File.GetAttributes(NextItem.Path);
+                        }
+                        catch (IOException)
+                        {
+                            // Deleted since the folder was read: it is left out.
+                            continue;
+                        }
 
                         StringBuilder StatusBar = new StringBuilder();
 
