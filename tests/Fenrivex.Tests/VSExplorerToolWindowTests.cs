@@ -52,6 +52,12 @@ namespace Fenrivex.Tests
         }
 
         [Fact]
+        public void TheToolWindowGuidIsThePanesOwn()
+        {
+            Assert.Equal(typeof(VSExplorerToolWindow).GUID, GuidList.guidVSExplorerToolWindow);
+        }
+
+        [Fact]
         public void StartupPathListsFoldersThenFilesEachSorted()
         {
             Directory.CreateDirectory(Path.Combine(folder, "b"));
