@@ -73,8 +73,8 @@ namespace Fenrivex.Core.Tools.VSExplorer
                 ExpTree.ExpTreeNodeSelected += new ExpTree.ExpTreeNodeSelectedEventHandler(ExpTree_ExpTreeNodeSelected);
             }
 
-            // With no startup path configured, the tree root is listed right away.
-            if (string.IsNullOrEmpty(PackageService.VSExplorerService.Current.StartupPath))
+            // With a tree and no startup path configured, the tree root is listed right away.
+            if (ExpTree != null && string.IsNullOrEmpty(PackageService.VSExplorerService.Current.StartupPath))
                 ExpTree_ExpTreeNodeSelected(ExpTree.RootItem.ToString(), ExpTree.RootItem);
         }
 
