@@ -10,7 +10,7 @@ namespace Fenrivex.Core.Tools.VSExplorer {
 		public const string guidVSExplorerCmdSetString = "f3051f60-5a09-4f1a-8c2f-b0bafb8bf748";
 		public const string guidVSExplorerToolWindowString = "857D57B3-0ABD-49D8-90C2-370599CA3E10";
 
-		public static readonly Guid guidVSExplorerCmdSet = new Guid("f3051f60-5a09-4f1a-8c2f-b0bafb8bf748");
+		public static readonly Guid guidVSExplorerCmdSet = new Guid(guidVSExplorerCmdSetString);
 		public static readonly Guid guidVSExplorerToolWindow = new Guid(guidVSExplorerToolWindowString);
 	};
 }
