@@ -38,7 +38,7 @@ namespace Fenrivex.Core.Tools.VSExplorer
 		/// Shared by every FileList. It starts signalled so the first folder load never blocks; it
 		/// is reset before each icon thread starts and set when that thread finishes.
 		/// </summary>
-		private static ManualResetEvent	Event1 = new ManualResetEvent(/*initialState*/ true);
+		private static ManualResetEvent	IconsLoaded = new ManualResetEvent(/*initialState*/ true);
 
         /// <summary>
         /// ExpTreeＲＥＬＡＴＥＤ
@@ -209,7 +209,7 @@ namespace Fenrivex.Core.Tools.VSExplorer
 
             //ファイルリストとディレクトリリスト
             //前のスレッドのアイコン生成が終わる前に続けるとクラッシュするので、イベントで終了を待つ
-            Event1.WaitOne();
+            IconsLoaded.WaitOne();
 
             Count = DirList.Count + FileList.Count;
 
@@ -416,7 +416,7 @@ namespace Fenrivex.Core.Tools.VSExplorer
 
             // Reset before the thread starts, so a folder load arriving from now on waits in
             // WaitOne until this icon pass ends.
-            Event1.Reset();
+            IconsLoaded.Reset();
 
             t.Start();
         }
@@ -426,7 +426,7 @@ namespace Fenrivex.Core.Tools.VSExplorer
             try
             {
                 // Walks the live Items collection, so the list must not be rebuilt while this
-                // runs; Event1 keeps reloads out.
+                // runs; IconsLoaded keeps reloads out.
                 foreach (ListViewItem NextItem in this.Items)
                 {
                     //アイテムにひもづけされた、CSHItemを取得。
@@ -443,7 +443,7 @@ namespace Fenrivex.Core.Tools.VSExplorer
             {
                 // Signalled once the pass ends, failed or not; the next folder load is waiting on
                 // this.
-                Event1.Set();
+                IconsLoaded.Set();
             }
         }
         #endregion
