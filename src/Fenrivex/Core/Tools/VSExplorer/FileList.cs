@@ -251,26 +251,26 @@ namespace Fenrivex.Core.Tools.VSExplorer
                             continue;
                         }
 
-                        StringBuilder StatusBar = new StringBuilder();
+                        StringBuilder AttributeText = new StringBuilder();
 
                         if ((fileATTR & FileAttributes.System) == FileAttributes.System)
                         {
-                            StatusBar.Append("S");
+                            AttributeText.Append("S");
                         }
                         if ((fileATTR & FileAttributes.Hidden) == FileAttributes.Hidden)
                         {
-                            StatusBar.Append("H");
+                            AttributeText.Append("H");
                         }
                         if ((fileATTR & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
                         {
-                            StatusBar.Append("R");
+                            AttributeText.Append("R");
                         }
                         if ((fileATTR & FileAttributes.Archive) == FileAttributes.Archive)
                         {
-                            StatusBar.Append("A");
+                            AttributeText.Append("A");
                         }
 
-                        NewItem.SubItems.Add(StatusBar.ToString());
+                        NewItem.SubItems.Add(AttributeText.ToString());
                     }
                     else
                     {
