@@ -221,8 +221,8 @@ namespace Fenrivex.Core.Tools.VSExplorer
                 FileList.Sort();
 
                 ArrayList DisplayItems = new ArrayList(Count);
-                DisplayItems.AddRange((ICollection)DirList);
-                DisplayItems.AddRange((ICollection)FileList);
+                DisplayItems.AddRange(DirList);
+                DisplayItems.AddRange(FileList);
 
                 BeginUpdate();
                 Items.Clear();
