@@ -110,12 +110,11 @@ namespace Fenrivex.Core.Tools.VSExplorer
 
 
                 DataObject 	DataObj = new DataObject();
-                System.IO.MemoryStream	ms = null;
 
                 // Three formats are offered: the shell ID list for shell drop targets, a FileDrop
                 // path array for ordinary targets, and the CShItem list itself for drops inside
                 // this process.
-                ms = CProcDataObject.MakeShellIDArray(list);
+                MemoryStream	ms = CProcDataObject.MakeShellIDArray(list);
 
                 if (ms != null)
                 {
