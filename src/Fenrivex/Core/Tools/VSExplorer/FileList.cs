@@ -178,9 +178,9 @@ namespace Fenrivex.Core.Tools.VSExplorer
 
 
         /// <summary>
-        /// Equals DateTime.MinValue; an item with this write time is shown with an empty date.
+        /// An item with this write time is shown with an empty date.
         /// </summary>
-        DateTime testTime = new DateTime(1, 1, 1, 0, 0, 0);
+        DateTime testTime = DateTime.MinValue;
 
         /// <summary>
         /// ExpTreeで選択されたときの処理
